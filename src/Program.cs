@@ -40,7 +40,13 @@ namespace PerformanceWindow
                 MutexRights.FullControl, AccessControlType.Allow);
                 MutexSecurity securitySettings = new MutexSecurity();
                 securitySettings.AddAccessRule(allowEveryoneRule);
-                mutex.SetAccessControl(securitySettings);
+                try
+                {
+                    mutex.SetAccessControl(securitySettings);
+                }
+                catch (PlatformNotSupportedException)
+                {
+                }
 
                 bool isAnotherAppIntanceRunning = false;
                 try
