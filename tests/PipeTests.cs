@@ -1,0 +1,67 @@
+using System;
+using System.Diagnostics;
+using System.IO.Pipes;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using PerformanceCommon;
+using Xunit;
+
+namespace PerformanceWindow.Tests
+{
+    public class PipeTests
+    {
+        /// <summary>
+        /// Polls the model until the condition holds, for at most two seconds.
+        /// </summary>
+        private static bool Arrives(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > 2000)
+                    return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        [Fact]
+        public void RecordsOnThePipeUpdateAndRemoveTheirTechnique()
+        {
+            PerformanceData data = new PerformanceData();
+            new PipeServer(data);
+            BinaryFormatter bin = new BinaryFormatter();
+            ATData first = DataTests.Record(1, "D1", "W1", 7, 0.5, 10);
+            Func<PerformanceItem> technique = () => data.GetModel(ViewLevel.AnalysisTechnique).Cast<PerformanceItem>().SingleOrDefault();
+
+            // Every window of this test run listens on elum_pipe too, so a connection may reach
+            // another one: connect again until this server has the record.
+            NamedPipeClientStream pipe = null;
+            for (int attempt = 0; attempt < 20 && technique() == null; attempt++)
+            {
+                if (pipe != null)
+                    pipe.Dispose();
+                pipe = new NamedPipeClientStream(".", "elum_pipe", PipeDirection.Out);
+                pipe.Connect(5000);
+                bin.Serialize(pipe, first);
+                Arrives(() => technique() != null);
+            }
+            using (pipe)
+            {
+                PerformanceItem node = technique();
+                Assert.Equal(10, node.TotalCalls);
+
+                bin.Serialize(pipe, DataTests.Record(1, "D1", "W1", 7, 0.5, 25));
+                Assert.True(Arrives(() => technique().TotalCalls == 25));
+                Assert.Same(node, technique());
+
+                ATData end = DataTests.Record(1, "D1", "W1", 7, 0.5, 25);
+                end.Reason = Reason.At_destructor;
+                bin.Serialize(pipe, end);
+                Assert.True(Arrives(() => technique() == null));
+                Assert.Empty(data.GetModel(ViewLevel.Desktop));
+            }
+        }
+    }
+}
