@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO.Pipes;
 using System.Linq;
@@ -6,9 +7,24 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using PerformanceCommon;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("PerformanceWindow.Tests.PipeFirst", "PerformanceWindow.Tests")]
 
 namespace PerformanceWindow.Tests
 {
+    /// <summary>
+    /// Runs before the windows' tests: under Mono every pipe server of a process shares one
+    /// listener, so a window's server could take this test's connection.
+    /// </summary>
+    public class PipeFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(collection => collection.DisplayName.EndsWith(".PipeTests") ? 0 : 1);
+        }
+    }
+
     public class PipeTests
     {
         /// <summary>
@@ -35,20 +51,11 @@ namespace PerformanceWindow.Tests
             ATData first = DataTests.Record(1, "D1", "W1", 7, 0.5, 10);
             Func<PerformanceItem> technique = () => data.GetModel(ViewLevel.AnalysisTechnique).Cast<PerformanceItem>().SingleOrDefault();
 
-            // Every window of this test run listens on elum_pipe too, so a connection may reach
-            // another one: connect again until this server has the record.
-            NamedPipeClientStream pipe = null;
-            for (int attempt = 0; attempt < 20 && technique() == null; attempt++)
+            using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", "elum_pipe", PipeDirection.Out))
             {
-                if (pipe != null)
-                    pipe.Dispose();
-                pipe = new NamedPipeClientStream(".", "elum_pipe", PipeDirection.Out);
                 pipe.Connect(5000);
                 bin.Serialize(pipe, first);
-                Arrives(() => technique() != null);
-            }
-            using (pipe)
-            {
+                Assert.True(Arrives(() => technique() != null));
                 PerformanceItem node = technique();
                 Assert.Equal(10, node.TotalCalls);
 
