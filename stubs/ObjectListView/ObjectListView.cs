@@ -22,8 +22,7 @@ namespace BrightIdeasSoftware
             _toolTip = new ToolTip();
             // Mono's ListView draws its headers in a child control of its own, which gets the
             // header's mouse events; .NET has no such field and leaves header to null.
-            FieldInfo headerField = typeof(ListView).GetField("header_control", BindingFlags.NonPublic | BindingFlags.Instance);
-            Control header = headerField == null ? null : headerField.GetValue(this) as Control;
+            Control header = MonoField("header_control") as Control;
             if (header != null)
             {
                 header.MouseMove += (sender, e) => OnHeaderHover(header, e.Location);
@@ -175,6 +174,11 @@ namespace BrightIdeasSoftware
         /// </summary>
         public void RebuildColumns()
         {
+            // Mono's ListView keeps its horizontal scroll when the columns get narrower than the
+            // view, and hides the scroll bar that could bring them back: start from the left.
+            ScrollBar horizontal = MonoField("h_scroll") as ScrollBar;
+            if (horizontal != null)
+                horizontal.Value = horizontal.Minimum;
             Columns.Clear();
             foreach (OLVColumn column in _allColumns)
             {
@@ -368,6 +372,15 @@ namespace BrightIdeasSoftware
         #endregion Protected methods
 
         #region Private methods
+        /// <summary>
+        /// A field of Mono's ListView, or null where ListView has no such field, as on .NET.
+        /// </summary>
+        private object MonoField(string name)
+        {
+            FieldInfo field = typeof(ListView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+            return field == null ? null : field.GetValue(this);
+        }
+
         /// <summary>
         /// Sets the item's texts from the model, and raises FormatRow for its colours.
         /// </summary>
