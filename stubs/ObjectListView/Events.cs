@@ -65,21 +65,15 @@ namespace BrightIdeasSoftware
     /// </summary>
     public class ToolTipShowingEventArgs : EventArgs
     {
-        internal ToolTipShowingEventArgs(object model, OLVColumn column, string text)
+        internal ToolTipShowingEventArgs(object model, string text)
         {
             _model = model;
-            _column = column;
             _text = text;
         }
 
         public object Model
         {
             get { return _model; }
-        }
-
-        public OLVColumn Column
-        {
-            get { return _column; }
         }
 
         public string Text
@@ -95,7 +89,6 @@ namespace BrightIdeasSoftware
         }
 
         private object _model;
-        private OLVColumn _column;
         private string _text;
         private int _autoPopDelay = 5000;
     }

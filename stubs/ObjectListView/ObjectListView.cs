@@ -351,7 +351,7 @@ namespace BrightIdeasSoftware
                 {
                     object model = _models[item.Index];
                     ShowToolTip(item.Index + ":" + cell.Key.Index, CellToolTipShowing,
-                        new ToolTipShowingEventArgs(model, cell.Key, null), e.Location);
+                        new ToolTipShowingEventArgs(model, null), e.Location);
                     return;
                 }
             }
@@ -433,7 +433,7 @@ namespace BrightIdeasSoftware
                 if (cell.Value.Left <= location.X && location.X < cell.Value.Right)
                 {
                     ShowToolTip("header:" + cell.Key.Index, HeaderToolTipShowing,
-                        new ToolTipShowingEventArgs(null, cell.Key, cell.Key.ToolTipText), location);
+                        new ToolTipShowingEventArgs(null, cell.Key.ToolTipText), location);
                     return;
                 }
             }

@@ -193,7 +193,7 @@ namespace BrightIdeasSoftware
                 _canExpand = canExpand;
             }
 
-            public object Model
+            internal object Model
             {
                 get { return _model; }
             }
