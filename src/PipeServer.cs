@@ -1,5 +1,6 @@
 using System;
 using System.IO.Pipes;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using PerformanceCommon;
@@ -21,6 +22,7 @@ namespace PerformanceWindow
             NamedPipeServerStream pipe = new NamedPipeServerStream("elum_pipe",
                 PipeDirection.In, 100);
             BinaryFormatter bin = new BinaryFormatter();
+            bin.Binder = new ATDataBinder();
             PerformanceData performanceData = state as PerformanceData;
             pipe.WaitForConnection();
             //New connection arrive
@@ -39,6 +41,25 @@ namespace PerformanceWindow
             }
         }
         #endregion Private methods
+
+        #region Nested classes
+        /// <summary>
+        /// Lets the formatter make only the types of an ATData record, and refuses any other type
+        /// that a client names.
+        /// </summary>
+        class ATDataBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                foreach (Type type in new Type[] { typeof(ATData), typeof(Reason), typeof(Guid) })
+                {
+                    if (type.FullName == typeName)
+                        return type;
+                }
+                throw new SerializationException(typeName + " is not part of an ATData record");
+            }
+        }
+        #endregion Nested classes
  
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO.Pipes;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using PerformanceCommon;
@@ -25,8 +26,33 @@ namespace PerformanceWindow.Tests
         }
     }
 
+    /// <summary>
+    /// A type that is not part of an ATData record, which notes when a formatter makes it.
+    /// </summary>
+    [Serializable]
+    public class NotARecord
+    {
+        public static bool Made;
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            Made = true;
+        }
+    }
+
     public class PipeTests
     {
+        /// <summary>
+        /// One server for the class's tests, as a second one could take the other's connection.
+        /// </summary>
+        private static readonly PerformanceData _data = new PerformanceData();
+
+        static PipeTests()
+        {
+            new PipeServer(_data);
+        }
+
         /// <summary>
         /// Polls the model until the condition holds, for at most two seconds.
         /// </summary>
@@ -45,11 +71,9 @@ namespace PerformanceWindow.Tests
         [Fact]
         public void RecordsOnThePipeUpdateAndRemoveTheirTechnique()
         {
-            PerformanceData data = new PerformanceData();
-            new PipeServer(data);
             BinaryFormatter bin = new BinaryFormatter();
             ATData first = DataTests.Record(1, "D1", "W1", 7, 0.5, 10);
-            Func<PerformanceItem> technique = () => data.GetModel(ViewLevel.AnalysisTechnique).Cast<PerformanceItem>().SingleOrDefault();
+            Func<PerformanceItem> technique = () => _data.GetModel(ViewLevel.AnalysisTechnique).Cast<PerformanceItem>().SingleOrDefault();
 
             using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", "elum_pipe", PipeDirection.Out))
             {
@@ -67,7 +91,18 @@ namespace PerformanceWindow.Tests
                 end.Reason = Reason.At_destructor;
                 bin.Serialize(pipe, end);
                 Assert.True(Arrives(() => technique() == null));
-                Assert.Empty(data.GetModel(ViewLevel.Desktop));
+                Assert.Empty(_data.GetModel(ViewLevel.Desktop));
+            }
+        }
+
+        [Fact]
+        public void OnlyTheTypesOfARecordAreMadeFromThePipe()
+        {
+            using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", "elum_pipe", PipeDirection.Out))
+            {
+                pipe.Connect(5000);
+                new BinaryFormatter().Serialize(pipe, new NotARecord());
+                Assert.False(Arrives(() => NotARecord.Made));
             }
         }
     }
