@@ -36,9 +36,12 @@ namespace PerformanceWindow
                 }
                 catch (Exception)
                 {
+                    // The client has left, or sent what is not a record: what follows cannot be read.
+                    break;
                 }
 
             }
+            pipe.Dispose();
         }
         #endregion Private methods
 
