@@ -290,21 +290,26 @@ namespace PerformanceWindow
                     if (model != null)
                     {
                         treeView.BeginUpdate();
+                        try
+                        {
+                            // The selection is taken before Roots is replaced and restored after the
+                            // rebuild, so it survives the once-per-second refresh.
+                            object selectedObject = treeView.GetSelectedObject();
 
-                        // The selection is taken before Roots is replaced and restored after the
-                        // rebuild, so it survives the once-per-second refresh.
-                        object selectedObject = treeView.GetSelectedObject();
+                            treeView.Roots = model;
+                            // This does real work only when the level or a column choice has changed
+                            // since the last tick.
+                            UpdateTreeListColumns();
+                            RefreshObjects(model);
 
-                        treeView.Roots = model;
-                        // This does real work only when the level or a column choice has changed
-                        // since the last tick.
-                        UpdateTreeListColumns();
-                        RefreshObjects(model);
-
-                        treeView.BuildList(true);
-                        treeView.SelectObject(selectedObject);
-
-                        treeView.EndUpdate();
+                            treeView.BuildList(true);
+                            treeView.SelectObject(selectedObject);
+                        }
+                        finally
+                        {
+                            // Also after a failed rebuild, so that the tree paints again.
+                            treeView.EndUpdate();
+                        }
 
                     }
                 }
