@@ -61,6 +61,8 @@ namespace PerformanceWindow
                     }
                     catch (AbandonedMutexException)
                     {
+                        //The previous owner ended without releasing it: the ownership is ours now
+                        isAnotherAppIntanceRunning = true;
                     }
 
                     //Set the current UI culture same as the language used
