@@ -40,7 +40,7 @@ namespace PerformanceWindow
         }
 
 
-        internal void BuidObjectModel(ATPerformanceItem atItem)
+        internal void BuildObjectModel(ATPerformanceItem atItem)
         {
             // The name is overwritten with each trigger's desktop, so it ends up as the desktop of
             // the last trigger passed in.
@@ -56,7 +56,7 @@ namespace PerformanceWindow
                 this._childs.Add(child);
             }
 
-            child.BuidObjectModel(atItem);
+            child.BuildObjectModel(atItem);
         }
 
 

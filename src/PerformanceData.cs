@@ -110,7 +110,7 @@ namespace PerformanceWindow
                     desktopModel = new DesktopPerformanceItem(atItem.Desktop);
                     _desktops.Add(desktopModel);
                 }
-                desktopModel.BuidObjectModel(atItem);
+                desktopModel.BuildObjectModel(atItem);
             }
 
             foreach (DesktopPerformanceItem _desktop in _desktops)

@@ -48,7 +48,7 @@ namespace PerformanceWindow
 
         #region internal methods
 
-        internal void BuidObjectModel(ATPerformanceItem atItem)
+        internal void BuildObjectModel(ATPerformanceItem atItem)
         {
             Name = atItem.Workspace;
 
