@@ -48,21 +48,21 @@ namespace PerformanceWindow
                 {
                 }
 
-                bool isAnotherAppIntanceRunning = false;
+                bool ownsMutex = false;
                 try
                 {
                     try
                     {
                         //Ask for ownershp
-                        isAnotherAppIntanceRunning = mutex.WaitOne(500, false);
+                        ownsMutex = mutex.WaitOne(500, false);
                         //If another instance owns the mutex, return
-                        if (!isAnotherAppIntanceRunning)
+                        if (!ownsMutex)
                             return;
                     }
                     catch (AbandonedMutexException)
                     {
                         //The previous owner ended without releasing it: the ownership is ours now
-                        isAnotherAppIntanceRunning = true;
+                        ownsMutex = true;
                     }
 
                     //Set the current UI culture same as the language used
@@ -75,7 +75,7 @@ namespace PerformanceWindow
                 finally
                 {
                     //If we had the ownership, realease the mutex to other process
-                    if (isAnotherAppIntanceRunning)
+                    if (ownsMutex)
                     {
                         mutex.ReleaseMutex();
                     }
