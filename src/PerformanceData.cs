@@ -64,11 +64,11 @@ namespace PerformanceWindow
         DesktopPerformanceItem FindDesktop(string desktop)
         {
             DesktopPerformanceItem ret = null;
-            foreach (DesktopPerformanceItem _desktop in _desktops)
+            foreach (DesktopPerformanceItem desktopModel in _desktops)
             {
-                if (_desktop.Name == desktop)
+                if (desktopModel.Name == desktop)
                 {
-                    ret = _desktop;
+                    ret = desktopModel;
                     break;
                 }
             }
@@ -78,9 +78,9 @@ namespace PerformanceWindow
         bool IsDesktopInData(string desktop)
         {
             bool ret = false;
-            foreach (ATPerformanceItem _performanceItem in _data.Values)
+            foreach (ATPerformanceItem atItem in _data.Values)
             {
-                if (_performanceItem.Desktop == desktop)
+                if (atItem.Desktop == desktop)
                 {
                     ret = true;
                     break;
@@ -113,9 +113,9 @@ namespace PerformanceWindow
                 desktopModel.BuildObjectModel(atItem);
             }
 
-            foreach (DesktopPerformanceItem _desktop in _desktops)
+            foreach (DesktopPerformanceItem desktopModel in _desktops)
             {
-                _desktop.CalculatePerformanceValues();
+                desktopModel.CalculatePerformanceValues();
             }
             
             UpdatingPercent();            
@@ -124,17 +124,17 @@ namespace PerformanceWindow
         void UpdatingPercent()
         {
             double total = 0.0;
-            foreach(DesktopPerformanceItem _desktop in _desktops)
+            foreach(DesktopPerformanceItem desktopModel in _desktops)
             {
-                total += _desktop.Load;
+                total += desktopModel.Load;
             }
-            foreach (DesktopPerformanceItem _desktop in _desktops)
+            foreach (DesktopPerformanceItem desktopModel in _desktops)
             {
                 if (0.0 != total)
                 {
-                    _desktop.Percent = _desktop.Load  / total;
+                    desktopModel.Percent = desktopModel.Load  / total;
                 }
-                _desktop.UpdatePercent(total);
+                desktopModel.UpdatePercent(total);
             }
         }
 

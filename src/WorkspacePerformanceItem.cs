@@ -34,11 +34,11 @@ namespace PerformanceWindow
         AppPerformanceItem FindApp(int appIdentifier)
         {
             AppPerformanceItem ret = null;
-            foreach (AppPerformanceItem _app in _childs)
+            foreach (AppPerformanceItem appModel in _childs)
             {
-                if (_app.Identifier == appIdentifier)
+                if (appModel.Identifier == appIdentifier)
                 {
-                    ret = _app;
+                    ret = appModel;
                     break;
                 }
             }
