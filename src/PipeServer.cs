@@ -9,12 +9,12 @@ namespace PerformanceWindow
 {
     class PipeServer
     {
-        #region Contructor
+        #region Constructor
         internal PipeServer(PerformanceData data)
         {
             ThreadPool.QueueUserWorkItem(PipeFunc, data);
         }
-        #endregion Contructor
+        #endregion Constructor
 
         #region Private methods
         void PipeFunc(object state)
@@ -31,8 +31,8 @@ namespace PerformanceWindow
             {
                 try
                 {
-                    ATData Data = bin.Deserialize(pipe) as ATData;
-                    performanceData.Update(Data);
+                    ATData atData = bin.Deserialize(pipe) as ATData;
+                    performanceData.Update(atData);
                 }
                 catch (Exception)
                 {
