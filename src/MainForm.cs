@@ -168,8 +168,7 @@ namespace PerformanceWindow
                 // The value is in microseconds and a tick is 100 ns, hence times 10. For example,
                 // 3,723,004,000 µs is shown as "1:2:3:4". Fields are not zero-padded, and whole
                 // days are dropped from the display.
-                long lUS = (long)x;
-                TimeSpan timeSpan = new TimeSpan(lUS * 10);
+                TimeSpan timeSpan = new TimeSpan((long)x * 10);
                 return string.Format("{0}:{1}:{2}:{3}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
             };
 
@@ -342,13 +341,13 @@ namespace PerformanceWindow
         {
             column.IsVisible = bChecked.HasValue ? bChecked.Value : false;
 
-            ToolStripMenuItem av = new ToolStripMenuItem(column.Text);
-            av.Checked = bChecked.HasValue ? bChecked.Value : true;
-            av.CheckOnClick = true;
+            ToolStripMenuItem item = new ToolStripMenuItem(column.Text);
+            item.Checked = bChecked.HasValue ? bChecked.Value : true;
+            item.CheckOnClick = true;
             // The handler is attached after Checked is set, so the initial state does not fire it.
-            av.CheckedChanged += columnsStripMenuItem_CheckedChanged;
-            av.Tag = column;
-            return av;
+            item.CheckedChanged += columnsStripMenuItem_CheckedChanged;
+            item.Tag = column;
+            return item;
         }
         private void InitializeTreeListStripMenu()
         {
@@ -374,29 +373,29 @@ namespace PerformanceWindow
         }
         bool GetStripMenuItemState(int index)
         {
-            ToolStripMenuItem av = columnsToolStripMenuItem.DropDownItems[index] as ToolStripMenuItem;
-            if(av != null)
+            ToolStripMenuItem item = columnsToolStripMenuItem.DropDownItems[index] as ToolStripMenuItem;
+            if(item != null)
             {
-                return av.Checked;
+                return item.Checked;
             }
             // Treated as checked when the entry is not a menu item.
             return true;
         }
         private void columnsStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {
-            ToolStripMenuItem av = sender as ToolStripMenuItem;
-            if(av.Tag != null)
+            ToolStripMenuItem item = sender as ToolStripMenuItem;
+            if(item.Tag != null)
             {
-                (av.Tag as BrightIdeasSoftware.OLVColumn).IsVisible = av.Checked;
+                (item.Tag as BrightIdeasSoftware.OLVColumn).IsVisible = item.Checked;
                 // Forces the next tick to rebuild the columns and their display order.
                 _viewLevelChanged = true;
             }
         }
         private void alwaysOnTopToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
         {
-            ToolStripMenuItem av = sender as ToolStripMenuItem;
-            if(av != null)
-                TopMost = av.Checked;
+            ToolStripMenuItem item = sender as ToolStripMenuItem;
+            if(item != null)
+                TopMost = item.Checked;
         }
         private void expandAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -536,10 +535,10 @@ namespace PerformanceWindow
         {
             if (e.Model is ATPerformanceItem)
             {
-                ATPerformanceItem att = e.Model as ATPerformanceItem;
+                ATPerformanceItem atItem = e.Model as ATPerformanceItem;
                 // An empty name list leaves the default tooltip text.
-                if (att.StrategyNames.Length > 0)
-                    e.Text = att.StrategyNames;
+                if (atItem.StrategyNames.Length > 0)
+                    e.Text = atItem.StrategyNames;
             }
         }
         #endregion
